@@ -9,7 +9,7 @@ public class CarSelection : MonoBehaviour
 
 	public static string player_car;
 	public static int carNumber;						//Number which tells which car is selected
-	private int carNumber2;
+	private int slideStep;
 
 	public Text TotalCoin;
 	public Text Cost;
@@ -28,8 +28,8 @@ public class CarSelection : MonoBehaviour
 	public Image vehicle;						//actual bus image
 	public Sprite[] vehicleTex;					//actual bus image of all the buses
 
-    private Button carButton1;		//button for slide backward
-    private Button carButton2;     //button for slide forward
+    private Button leftButton;		//button for slide backward
+    private Button rightButton;     //button for slide forward
     private float posY;
     private float posZ;
 	private Vector3 newPosition;
@@ -86,9 +86,9 @@ public class CarSelection : MonoBehaviour
 		TotalCoin.text = totalCoins + "";
 		GetComponent<AudioSource> ().volume = PlayerPrefs.GetFloat ("VolumeLevel");
 
-			carButton1 = GameObject.Find ("Left_Bttn").
+			leftButton = GameObject.Find ("Left_Bttn").
 				GetComponent<UnityEngine.UI.Button> ();
-			carButton2 = GameObject.Find ("Right_Bttn").
+			rightButton = GameObject.Find ("Right_Bttn").
 				GetComponent<UnityEngine.UI.Button> ();
 
 			carNumber = PlayerPrefs.GetInt ("PlayerCar");
@@ -121,36 +121,36 @@ public class CarSelection : MonoBehaviour
         Vector3 pos3 = new Vector3(-397.11f, posY, posZ );
         Vector3 pos4 = new Vector3(-385.6f, posY, posZ);
 
-        if (carNumber2 == 0)
+        if (slideStep == 0)
         {
             newPosition = pos1;
-            carButton1.interactable = false;
-            carButton2.interactable = true;
+            leftButton.interactable = false;
+            rightButton.interactable = true;
         }
-        else if (carNumber2 == 1)
+        else if (slideStep == 1)
         {
             newPosition = pos2;
-            carButton1.interactable = true;
-            carButton2.interactable = true;
+            leftButton.interactable = true;
+            rightButton.interactable = true;
         }
-        else if (carNumber2 == 2)
+        else if (slideStep == 2)
         {
             newPosition = pos3;
-            carButton1.interactable = true;
-            carButton2.interactable = false;
+            leftButton.interactable = true;
+            rightButton.interactable = false;
         }
-        else if (carNumber2 == 3)
+        else if (slideStep == 3)
         {
             newPosition = pos4;
-            carButton1.interactable = true;
-            carButton2.interactable = false;
+            leftButton.interactable = true;
+            rightButton.interactable = false;
         }
 
         _Camera.transform.position = Vector3.Lerp(_Camera.transform.position
                           ,newPosition,smooth*Time.deltaTime);
 
 		// Width grows 700 per slide step, e.g. step 2 gives 1400.
-		float container = carNumber2 * 700;
+		float container = slideStep * 700;
 
 		Vector2 containerPos = new Vector2 (container,0);
 
@@ -177,9 +177,9 @@ public class CarSelection : MonoBehaviour
 
     public void left_bttn() 
 	{
-        if (carNumber2 > 0) 
+        if (slideStep > 0) 
 		{
-			carNumber2--;
+			slideStep--;
 		}
         
     }
@@ -187,10 +187,10 @@ public class CarSelection : MonoBehaviour
 
     public void right_bttn() 
 	{
-		// Keeps carNumber2 within 0 to 2.
-		if (carNumber2 < 2) 
+		// Keeps slideStep within 0 to 2.
+		if (slideStep < 2) 
 		{
-			carNumber2++;
+			slideStep++;
 		}
       
     }
