@@ -61,15 +61,10 @@ public class CarSelection : MonoBehaviour
 		}
 
 		// PlayerPrefs.GetInt returns 0 for a missing key, so a car never bought reads as locked.
-		int car1 = PlayerPrefs.GetInt("car1");
-		int car2 = PlayerPrefs.GetInt("car2");
-		int car3 = PlayerPrefs.GetInt("car3");
-		int car4 = PlayerPrefs.GetInt("car4");
-
-		iconOnOff[1] = car1;
-		iconOnOff[2] = car2;
-		iconOnOff[3] = car3;
-		iconOnOff[4] = car4;
+		iconOnOff[1] = PlayerPrefs.GetInt("car1");
+		iconOnOff[2] = PlayerPrefs.GetInt("car2");
+		iconOnOff[3] = PlayerPrefs.GetInt("car3");
+		iconOnOff[4] = PlayerPrefs.GetInt("car4");
 		for (int i = 1; i <= 4; i++) 
 		{
 			if (iconOnOff [i] == 1)
@@ -87,9 +82,9 @@ public class CarSelection : MonoBehaviour
 		GetComponent<AudioSource> ().volume = PlayerPrefs.GetFloat ("VolumeLevel");
 
 			leftButton = GameObject.Find ("Left_Bttn").
-				GetComponent<UnityEngine.UI.Button> ();
+				GetComponent<Button> ();
 			rightButton = GameObject.Find ("Right_Bttn").
-				GetComponent<UnityEngine.UI.Button> ();
+				GetComponent<Button> ();
 
 			carNumber = PlayerPrefs.GetInt ("PlayerCar");
 			carNumber = 1;
@@ -150,13 +145,11 @@ public class CarSelection : MonoBehaviour
                           ,newPosition,smooth*Time.deltaTime);
 
 		// Width grows 700 per slide step, e.g. step 2 gives 1400.
-		float container = slideStep * 700;
-
-		Vector2 containerPos = new Vector2 (container,0);
+		Vector2 containerSize = new Vector2 (slideStep * 700, 0);
 
 		this.busBttnContainer.rectTransform.sizeDelta = 
 			Vector2.Lerp (this.busBttnContainer.rectTransform.sizeDelta, 
-					containerPos, smooth * Time.deltaTime);
+					containerSize, smooth * Time.deltaTime);
 
     }
 
@@ -283,15 +276,10 @@ public class CarSelection : MonoBehaviour
 		
 		insufficient.enabled = false;
 
-		int car1 = PlayerPrefs.GetInt("car1");
-		int car2 = PlayerPrefs.GetInt("car2");
-		int car3 = PlayerPrefs.GetInt("car3");
-		int car4 = PlayerPrefs.GetInt("car4");
-
-		iconOnOff[1] = car1;
-		iconOnOff[2] = car2;
-		iconOnOff[3] = car3;
-		iconOnOff[4] = car4;
+		iconOnOff[1] = PlayerPrefs.GetInt("car1");
+		iconOnOff[2] = PlayerPrefs.GetInt("car2");
+		iconOnOff[3] = PlayerPrefs.GetInt("car3");
+		iconOnOff[4] = PlayerPrefs.GetInt("car4");
 
 			if (iconOnOff [carNumber] == 1)
 			{
