@@ -5,7 +5,7 @@ public class LevelSelection : MonoBehaviour {
 
     public Image[] btnContainer; 
 	public float smooth;
-    private int LevelNumber = 0;
+    private int pageNumber = 0;
     public static int LevelCompleted;
     public float minSwipeDistY, minSwipeDistX;
     int btnLength;
@@ -14,7 +14,7 @@ public class LevelSelection : MonoBehaviour {
     public int currentBttnSet;
 
 
-    string player_name;
+    string carName;
 
     // Use this for initialization
     void Start ()
@@ -23,30 +23,30 @@ public class LevelSelection : MonoBehaviour {
         // A missing VolumeLevel key reads as 0, which silences this source.
         transform.GetComponent<AudioSource>().volume = PlayerPrefs.GetFloat("VolumeLevel");
 
-        player_name = PlayerPrefs.GetString("Carname");
+        carName = PlayerPrefs.GetString("Carname");
         // Buttons are cleared and numbered before the saved level is read, and enabled only after
         // btnLength is set. If the vehicle name matches none below, btnLength stays 0 and only the
         // first button opens.
         btnOnOff(0);
         btnOnOff(1);
-        if (player_name == "car1")
+        if (carName == "car1")
         {
             btnLength = PlayerPrefs.GetInt("Car1Level");
         }
-        else if (player_name == "car2")
+        else if (carName == "car2")
         {
             btnLength = PlayerPrefs.GetInt("Car2Level");
         }
-        else if(player_name == "car3")
+        else if(carName == "car3")
         {
             btnLength= PlayerPrefs.GetInt("Car3Level");
         }
-        else if (player_name == "car4")
+        else if (carName == "car4")
         {
             btnLength = PlayerPrefs.GetInt("Car4Level");
         }
         btnOnOff(2);
-        Debug.Log(player_name);
+        Debug.Log(carName);
 
 
 
@@ -63,7 +63,7 @@ public class LevelSelection : MonoBehaviour {
     /// and mode 2 enables the first btnLength + 1 of them. For example, a saved level of 3 enables
     /// buttons 1 to 4. Every container is assumed to have at least as many children as the first.
     /// </summary>
-    void btnOnOff(int case_)
+    void btnOnOff(int mode)
     {
        
         bttnCount = 0;
@@ -71,13 +71,13 @@ public class LevelSelection : MonoBehaviour {
         {
             for (int i = 0; i < btnContainer[0].transform.childCount; i++)
             {
-                if (case_ == 0)
+                if (mode == 0)
                 {
                     btnContainer[j].gameObject.transform.GetChild(i).GetComponent<Button>().interactable = false;
 
                 }
 
-                if (case_ == 1)
+                if (mode == 1)
                 {
                     bttnCount++;
                     btnContainer[j].gameObject.transform.GetChild(i).transform.GetChild(0).GetComponent<Text>().text = " " + bttnCount;
@@ -85,7 +85,7 @@ public class LevelSelection : MonoBehaviour {
 
                 // bttnCount stops growing once it passes btnLength, so every later button keeps
                 // the disabled state set by mode 0.
-                if (case_ == 2 && btnLength >= bttnCount)
+                if (mode == 2 && btnLength >= bttnCount)
                 {
                     btnContainer[j].gameObject.transform.GetChild(i).GetComponent<Button>().interactable = true;
                     bttnCount++;
@@ -118,12 +118,12 @@ public class LevelSelection : MonoBehaviour {
 				break;
 			case TouchPhase.Ended:
                 //check vertical swap
-				Vector3 tempY = new Vector3(0, touch.position.y, 0);
-				Vector3 starY = new Vector3(0, startPos.y, 0);
+				Vector3 endY = new Vector3(0, touch.position.y, 0);
+				Vector3 startY = new Vector3(0, startPos.y, 0);
 
 				// Zeroing the other axes makes the magnitude the plain vertical distance, |end.y −
 				// start.y|.
-				var swipeDistY =  (tempY - starY).magnitude;
+				var swipeDistY =  (endY - startY).magnitude;
 				if(swipeDistY > minSwipeDistY)
 				{
                     //Returns 1 if value is positive and -1 if value is negative
@@ -137,29 +137,29 @@ public class LevelSelection : MonoBehaviour {
 					}
 				}
                 // check the horizontal swaps
-                Vector3 tempX = new Vector3(touch.position.x, 0,0);
-                Vector3 starX = new Vector3(startPos.x,0,0);
+                Vector3 endX = new Vector3(touch.position.x, 0,0);
+                Vector3 startX = new Vector3(startPos.x,0,0);
 
-                var swipeDistX = (tempX - starX).magnitude;
+                var swipeDistX = (endX - startX).magnitude;
                 if(swipeDistX > minSwipeDistX)
                 {
                      float swipeValueX = Mathf.Sign(touch.position.x - startPos.x);
                     // A rightward swipe moves to the previous set and a leftward swipe to the
-                    // next. Swipes cap LevelNumber at 8.
+                    // next. Swipes cap pageNumber at 8.
                     if(swipeValueX > 0)
                     {
-                        if (LevelNumber >0 )
+                        if (pageNumber >0 )
                         {
-                            LevelNumber--;
+                            pageNumber--;
                             Debug.Log("left_bttn");
 
                         }
                     }
                     else if (swipeValueX < 0)
                     {
-                        if (LevelNumber < 8 )
+                        if (pageNumber < 8 )
                         {
-                            LevelNumber++;
+                            pageNumber++;
                             Debug.Log("right_bttn");
                            
                         }
@@ -174,39 +174,38 @@ public class LevelSelection : MonoBehaviour {
         changeStat();
     }
     /// <summary>
-    /// Switching sets resets LevelNumber, so the newly chosen container eases back toward width 0.
+    /// Switching sets resets pageNumber, so the newly chosen container eases back toward width 0.
     /// </summary>
     public void _currentBttnSet(int set)
     {
         currentBttnSet = set;
-        LevelNumber = 0;
+        pageNumber = 0;
     }
     void changeStat()
     {
         
-        // The target width is 500 per step. LevelNumber 2 gives 1000, reached by easing smooth ×
+        // The target width is 500 per step. pageNumber 2 gives 1000, reached by easing smooth ×
         // deltaTime of the gap each frame, or at once when that reaches 1.
-        float c = LevelNumber * 500;
-        Vector2 t = new Vector2(c, 0);
-        btnContainer[currentBttnSet].rectTransform.sizeDelta = Vector2.Lerp(btnContainer[currentBttnSet].rectTransform.sizeDelta, t, smooth * Time.deltaTime);
+        Vector2 targetSize = new Vector2(pageNumber * 500, 0);
+        btnContainer[currentBttnSet].rectTransform.sizeDelta = Vector2.Lerp(btnContainer[currentBttnSet].rectTransform.sizeDelta, targetSize, smooth * Time.deltaTime);
         
 
     }
 	public void left_bttn()
     {
-        if (LevelNumber > 0)
+        if (pageNumber > 0)
         {
-            LevelNumber--;
+            pageNumber--;
             Debug.Log("left_bttn");
 
         }
     }
     public void right_bttn()
     {
-        // The arrow button caps LevelNumber at 7.
-        if (LevelNumber < 7 )
+        // The arrow button caps pageNumber at 7.
+        if (pageNumber < 7 )
         {
-            LevelNumber++;
+            pageNumber++;
             Debug.Log("right_bttn");
         }
     }
